@@ -1,0 +1,35 @@
+using UnityEngine;
+using TalteBex;
+
+public class ObstacleBlackHole : JalnovexBehaviour
+{
+    private const float speed = 30f;
+
+    [SerializeField] private Transform sprite;
+    private CharacterControlClient player;
+
+    private void Update()
+    {
+        // Spins at 30 degrees per second of unscaled time.
+        sprite.Rotate(Vector3.forward, speed * Time.unscaledDeltaTime);
+    }
+
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.tag.Equals("Player"))
+        {
+            // The first CharacterControlClient that touches it is cached. Only that local
+            // character is killed here. Other tagged colliders only get the flash.
+            if (player == null)
+            {
+                player = other.GetComponent<CharacterControlClient>();
+            }
+            if (player != null)
+            {
+                player.Dead();
+            }
+
+            Singleton<ParticleEffect>.Instance.ShowFlash(transform.position);
+        }
+    }
+}
