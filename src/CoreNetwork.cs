@@ -8,9 +8,9 @@ public partial class CoreNetwork : MonoBehaviour
 	/// <summary>
 	/// Game server address and port that StarManager.Connect uses once the client reports READY.
 	/// </summary>
-	public const string serverIp = "203.0.113.10";
+	public static string serverIp = "203.0.113.10";
 	
-	public const ushort serverPort = 9009;
+	public static ushort serverPort = 9009;
 	
 	public delegate void LoginSuccessResponseCallback(RES_Login res);
 	public LoginSuccessResponseCallback loginSuccessCB;
@@ -33,13 +33,13 @@ public partial class CoreNetwork : MonoBehaviour
 	public delegate void GameScoreCallback(RES_GameScore res);
 	public GameScoreCallback gameScoreCB;
 	
-	public delegate void OnGameInput(GGJ_GameInput res);
+	public delegate void OnGameInput(X_GameInput res);
 	public OnGameInput onGameInput;
 	
-	public delegate void OnGameDeath(RES_GameDeath res);
+	public delegate void OnGameDeath(X_GameDeath res);
 	public OnGameDeath onGameDeath;
 	
-	public delegate void OnGameSpawn(RES_GameSpawn res);
+	public delegate void OnGameSpawn(X_GameSpawn res);
 	public OnGameSpawn onGameSpawn;
 	
 	/// <summary>

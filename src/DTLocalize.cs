@@ -1,5 +1,4 @@
 using System;
-using Unity.Linq;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,4 @@
 using DT.CoreDebug;
-using DT.GameLog;
-using DT.MessageSystem;
-using DT.MessageSystem.DataStruct;
 using UnityEngine;
 
 public delegate void LoginSuccessResponseCallback(RES_Login res);

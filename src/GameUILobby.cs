@@ -92,16 +92,16 @@ public class GameUILobby : JalnovexBehaviour
         // a transition is lost rather than queued.
         if (UserInterfaceManager.IsAnimating)
             return;
-        SoundManager.Instance.PlaySFX(SFXCode.ButtonPress);
-        UserInterfaceManager.Instance.LeaveLobby();
+        Singleton<SoundManager>.Instance.PlaySFX(DataList.SoundSFX_Button);
+        Singleton<UserInterfaceManager>.Instance.LeaveLobby();
     }
 
     public void OnButtonToggleReadyPressed()
     {
         if (UserInterfaceManager.IsAnimating)
             return;
-        SoundManager.Instance.PlaySFX(SFXCode.ButtonPress);
-        UserInterfaceManager.Instance.ToggleLobbyReady();
+        Singleton<SoundManager>.Instance.PlaySFX(DataList.SoundSFX_Button);
+        Singleton<UserInterfaceManager>.Instance.ToggleLobbyReady();
     }
 
     void TweenShow()

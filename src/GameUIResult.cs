@@ -51,8 +51,8 @@ public class GameUIResult : JalnovexBehaviour
 	{
         if (UserInterfaceManager.IsAnimating)
             return;
-		SoundManager.Instance.PlaySFX(SFXCode.ButtonPress);
-        UserInterfaceManager.Instance.BackToStart();
+		Singleton<SoundManager>.Instance.PlaySFX(DataList.SoundSFX_Button);
+        Singleton<UserInterfaceManager>.Instance.BackToStart();
 	}
 
 	/// <summary>

@@ -39,8 +39,8 @@ public class GameUIStart : JalnovexBehaviour
     {
         if (UserInterfaceManager.IsAnimating)
             return;
-        SoundManager.Instance.PlaySFX(SFXCode.ButtonPress);
-        UserInterfaceManager.Instance.StartAndLoginToServer();
+        Singleton<SoundManager>.Instance.PlaySFX(DataList.SoundSFX_Button);
+        Singleton<UserInterfaceManager>.Instance.StartAndLoginToServer();
     }
 
     void TweenShow()

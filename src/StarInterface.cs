@@ -1,9 +1,8 @@
 using DT.CoreDebug;
-using DT.GameLog;
 using StarClient;
 using UnityEngine;
 using static StarClient.Star;
-using static StarClient.StarType;
+using StarClient.StarType;
 
 public unsafe partial struct BO_ROOM
 {

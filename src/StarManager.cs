@@ -2,13 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DT.CoreDebug;
-using DT.GameLog;
-using DT.MessageSystem;
-using DT.MessageSystem.DataStruct;
 using StarClient;
 using UnityEngine;
 using static StarClient.Star;
-using static StarClient.StarType;
+using StarClient.StarType;
 
 public delegate void OnStatusChangeDelegate(SCStatus changed);
 

@@ -1,8 +1,3 @@
-using GGJ.Protocol;
-using PacketType;
-using SCDefine;
-using StarX;
-
 /// <summary>
 /// Same field order as X_GameInput and X_GameSpawn; killer and assister sit where the other
 /// messages keep padding bytes, so the layouts stay aligned.

@@ -1,8 +1,3 @@
-using GGJ.Protocol;
-using PacketType;
-using SCDefine;
-using StarX;
-
 public struct X_GameSpawn
 {
 	public GGJ_ReqHeader header;

@@ -74,6 +74,10 @@ namespace StarClient.StarType
     public enum SCLinkLevel
     {
         /// <summary>
+        /// Not read yet; below every level.
+        /// </summary>
+        NONE = -1,
+        /// <summary>
         /// 끊김
         /// </summary>
         BAD = 0,

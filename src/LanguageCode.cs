@@ -1,0 +1,6 @@
+/// <summary>
+/// The language a localisation attribute applies to.
+/// </summary>
+public enum LanguageCode
+{
+}
