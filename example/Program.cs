@@ -118,9 +118,9 @@ public static class Program
         TraceCamera camera = node.GetComponent<TraceCamera>();
         if (camera != null)
             shown += " at " + node.position;
-        AudioSource source = node.GetComponent<AudioSource>();
-        if (source != null && source.isPlaying)
-            shown += " playing " + source.clip.name + " volume " + source.volume.ToString("0.00");
+        foreach (AudioSource source in node.gameObject.GetComponents<AudioSource>())
+            if (source.isPlaying)
+                shown += " playing " + source.clip.name + " volume " + source.volume.ToString("0.00");
         string text = shown.Length > 0 ? path + ":" + shown + "\n" : "";
         foreach (Transform child in node)
             text += Describe(child, path + "/");

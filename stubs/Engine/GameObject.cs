@@ -32,6 +32,7 @@ namespace UnityEngine
         public bool CompareTag(string tag) => this.tag == tag;
         public T AddComponent<T>() where T : Component => (T)EngineHost.Add(this, (Component)Activator.CreateInstance(typeof(T), true), false);
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
