@@ -176,7 +176,9 @@ public class JobTests
             own.transform.position = new Vector3(-2.2f, 0, 0);
             world.Place(1, new Vector2(-3.4f, 0));
             world.Drag(640, 360, 840, 360);
-            world.Until(() => world.Shows("Popup1/Root/Karma"), "dead in the black hole");
+            world.Until(() => own.isDead, "dead in the black hole");
+            float died = Time.time;
+            world.Until(() => world.Shows("Popup1/Root/Karma"), "the kill pop-up");
             string screen = Program.Screen();
             Assert.Contains("Popup1/Root/Killer/Character: sprite Archer", screen);
             Assert.Contains("Popup1/Root/Killer/Background: sprite  #3366FF", screen);
@@ -192,10 +194,10 @@ public class JobTests
             world.Until(() => world.Shows("Karma/Character: sprite Magician"), "another seat's death here");
             Assert.False(world.Seat(2).characterGroup.activeSelf);
 
-            world.Step(290);
+            world.Until(() => Time.time > died + 4.9f, "almost 5 s");
             world.Click();
             Assert.True(own.isDead, "no respawn before 5 s");
-            world.Step(10);
+            world.Until(() => Time.time > died + 5.1f, "5 s");
             world.Click();
             Assert.False(own.isDead);
             Assert.True(own.characterGroup.activeSelf);

@@ -10,6 +10,7 @@ public class NetworkTests
         using (World world = new World())
         {
             List<string> errors = new List<string>();
+            world.Step();
             world.Until(() => StarManager.IsStatus(SCStatus.CONNECTED), "connected");
             StarManager.OnStarError += (error, message) => errors.Add(error + ": " + message);
             int port = world.Server.Port;

@@ -155,9 +155,11 @@ void STSC_Connect(unsigned int ip, unsigned short port)
 		c->gen = gen;
 		c->fd = socket(AF_INET, SOCK_STREAM, 0);
 	}
-	if (c && c->fd >= 0 && pthread_create(&t, NULL, run, c) == 0) {
+	/* The thread frees c, so its socket is kept before the thread starts. */
+	int s = c ? c->fd : -1;
+	if (s >= 0 && pthread_create(&t, NULL, run, c) == 0) {
 		pthread_detach(t);
-		fd = c->fd;
+		fd = s;
 		status = CONNECTING;
 	} else {
 		if (c && c->fd >= 0)
