@@ -95,11 +95,12 @@ public class JobTests
                 Assert.Contains("seat " + seat + " at " + starts[seat] + " shown", screen);
 
             world.Until(() => world.Shows("PhaseTrigger/Root/Fight:"), "the Fight banner");
+            world.Until(() => !world.Shows("PhaseTrigger/Root"), "the banner over");
+            world.Step(30);
+            Assert.False(world.Own.control.isEnable, "no control before every seat has started");
             foreach (Peer peer in world.Peers)
                 peer.Send(GGJ_ReqHeader.ROOM_START_REQ);
-            Assert.False(world.Own.control.isEnable);
             world.Until(() => world.Own.control.isEnable, "control");
-            Assert.False(world.Shows("PhaseTrigger/Root"));
             Assert.Contains("InGame/Root/Timer: \"01:35\"", Program.Screen());
         }
     }
