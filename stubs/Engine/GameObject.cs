@@ -33,12 +33,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)EngineHost.Add(this, (Component)Activator.CreateInstance(typeof(T), true), false);
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return EngineHost.Tree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.comps.OfType<T>()).ToArray();
-        }
 
         public void SetActive(bool value)
         {

@@ -13,7 +13,6 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
         public Quaternion rotation => parentT is null ? localRotation : parentT.rotation * localRotation;
-        public int childCount => kids.Count;
         public Transform parent { get => parentT; set => SetParent(value, true); }
 
         // World position: the parents' positions plus the local one (parents' rotation and scale ignored).
@@ -39,7 +38,6 @@ namespace UnityEngine
             p?.kids.Add(this);
         }
 
-        public Transform GetChild(int index) => kids[index];
         public IEnumerator GetEnumerator() => kids.GetEnumerator();
         public void Rotate(Vector3 axis, float angle) => localRotation *= Quaternion.AngleAxis(angle, axis);
     }

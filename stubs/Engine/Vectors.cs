@@ -100,13 +100,6 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-        public Vector3 eulerAngles => new Vector3(
-            Deg(MathF.Asin(Mathf.Clamp(2 * (w * x - y * z), -1, 1))),
-            Deg(MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))),
-            Deg(MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
-
-        static float Deg(float rad) => (rad * Mathf.Rad2Deg + 360) % 360;
-
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
         {
             float d = from.x * to.x + from.y * to.y + from.z * to.z + from.w * to.w;
@@ -144,6 +137,5 @@ namespace UnityEngine
         public static float Max(float a, float b) => Math.Max(a, b);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
-        public static bool Approximately(float a, float b) => Abs(a - b) < Max(1e-6f * Max(Abs(a), Abs(b)), 1e-6f);
     }
 }
