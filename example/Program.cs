@@ -13,8 +13,8 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        if (args.Length > 0)
-            CoreNetwork.serverIp = args[0];
+        // The game's own default address is not on this machine, so the host always sets one.
+        CoreNetwork.serverIp = args.Length > 0 ? args[0] : "127.0.0.1";
         Scenes.Register();
         SceneManager.LoadScene(0);
 
