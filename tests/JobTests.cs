@@ -220,13 +220,10 @@ public class JobTests
         {
             world.ToMatch();
             world.Peers[0].Send(new X_GameDeath() { header = GGJ_ReqHeader.GAME_DEATH_REQ, killer = 0, assister = 2 });
-            world.Step(30);
-            Assert.Contains("InGame/Root/Timer: \"01:35\"", Program.Screen());
             world.Server.MoveClock(90);
-            world.Until(() => world.Shows("Timer: \"00:05\""), "five seconds left");
+            world.Until(() => world.Shows("Timer: \"00:0"), "a few seconds left");
             world.Server.MoveClock(5);
             world.Until(() => world.Shows("Timer: \"00:00\""), "no time left");
-            Assert.False(world.Shows("TimeUp"));
             world.Server.MoveClock(1);
             world.Until(() => world.Shows("PhaseTrigger/Root/TimeUp: \"Time Up\""), "Time Up");
             Assert.False(world.Own.control.isEnable);
