@@ -13,8 +13,8 @@ public unsafe class GameServer
 		public static readonly BO_Player Empty = new BO_Player { playerId = -1, seatId = -1 };
 		public short id;
 		public uint updateCounter;
-		/// <summary>Environment.TickCount64 when the match clock started, -1 before.</summary>
-		public long start;
+		/// <summary>Environment.TickCount64 when the match clock started, null before.</summary>
+		public long? start;
 		public BO_Player[] seats = new BO_Player[GGJConst.ROOM_MAX_PLAYER];
 		public BO_Score[] scores = new BO_Score[GGJConst.ROOM_MAX_PLAYER];
 		public List<BO_GameData> entries = new List<BO_GameData>();
@@ -27,7 +27,7 @@ public unsafe class GameServer
 
 		public void Reset()
 		{
-			start = -1;
+			start = null;
 			entries.Clear();
 			Array.Clear(scores);
 			Array.Fill(seats, Empty);
@@ -74,8 +74,7 @@ public unsafe class GameServer
 	{
 		lock (sync)
 			foreach (Room r in rooms)
-				if (r.start >= 0)
-					r.start -= seconds * 1000L;
+				r.start -= seconds * 1000L;
 	}
 
 	void Accept()
@@ -213,7 +212,7 @@ public unsafe class GameServer
 				{
 					room.seats[c.seat].start = 1;
 					room.updateCounter++;
-					if (room.start < 0 && Array.TrueForAll(room.seats, s => s.start == 1))
+					if (room.start == null && Array.TrueForAll(room.seats, s => s.start == 1))
 						room.start = Environment.TickCount64;
 				}
 				return null;
@@ -253,7 +252,7 @@ public unsafe class GameServer
 				}
 			case GGJ_ReqHeader.GAME_TIME_REQ:
 				{
-					int time = room != null && room.start >= 0 ? (int)((Environment.TickCount64 - room.start) / 1000) : 0;
+					int time = room != null && room.start != null ? (int)((Environment.TickCount64 - room.start.Value) / 1000) : 0;
 					return Pack(new RES_GameTime { header = GGJ_ResHeader.GAME_TIME_RES, time = time });
 				}
 			case GGJ_ReqHeader.GAME_SCORE_REQ:
