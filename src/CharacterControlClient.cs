@@ -30,8 +30,8 @@ public class CharacterControlClient : CharacterControl
 	
 	public bool isDead = false;
 	
-	private PlayerStatus playerKiller;
-	private PlayerStatus playerAssist;
+	private PlayerStatus playerKiller = PlayerStatus.None;
+	private PlayerStatus playerAssist = PlayerStatus.None;
 	
 	void Awake()
 	{
@@ -155,9 +155,11 @@ public class CharacterControlClient : CharacterControl
 		SetVelocity(Vector2.zero);
 		objectArrow.SetActive(false);
 		traceCamera.offset = Vector3.zero;
-		// A fresh spawn must wait 0.5 s before its first fling.
+		// A fresh spawn must wait 0.5 s before its first fling, and starts with no killer or assist.
 		cooldownMaxTime = 0.5f;
 		cooldownCurrentTime = 0.5f;
+		playerKiller = PlayerStatus.None;
+		playerAssist = PlayerStatus.None;
 		SetShow(true);
 
 		Singleton<GameplayManager>.Instance.OnPlayerSpawn(new Vector2(transform.position.x, transform.position.y));

@@ -30,8 +30,10 @@ public class KillPopupElement : JalnovexBehaviour
 
     public void Trigger(PlayerStatus killer, PlayerStatus karma, PlayerStatus assist, System.Action callback = null)
     {
-		// Triggers arriving while a popup is up are dropped, together with their callback.
+		// Triggers arriving while a popup is up, even in the same frame, are dropped, together with
+		// their callback.
 		if (isShowing) return;
+		isShowing = true;
 		
 		triggerCallback = callback;
 		

@@ -18,12 +18,9 @@ public class ObstacleBlackHole : JalnovexBehaviour
     {
         if (other.tag.Equals("Player"))
         {
-            // The first CharacterControlClient that touches it is cached. Only that local
-            // character is killed here. Other tagged colliders only get the flash.
-            if (player == null)
-            {
-                player = other.GetComponent<CharacterControlClient>();
-            }
+            // Only a local CharacterControlClient that touches it is killed here. Other tagged
+            // colliders only get the flash.
+            player = other.GetComponent<CharacterControlClient>();
             if (player != null)
             {
                 player.Dead();

@@ -44,7 +44,8 @@ public class SoundManager : MonoBehaviour
 
     public void PlayBGM(int id)
     {
-		// Volume is reset here because FadeBGM leaves it lowered.
+		// Volume is reset here because FadeBGM leaves it lowered; a fade still running is stopped.
+		StopAllCoroutines();
 		sourceBGM.volume = 1f;
 		sourceBGM.clip = BGM[id];
 		sourceBGM.time = 0f;
@@ -66,6 +67,7 @@ public class SoundManager : MonoBehaviour
 
 	public void UnpauseBGM()
 	{
+		StopAllCoroutines();
 		sourceBGM.volume = 1f;
 		sourceBGM.Play();
 	}

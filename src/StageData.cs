@@ -24,7 +24,7 @@ public class StageProperty
         {
             // The path is relative to a Resources folder and is loaded once, then cached. The
             // value is the prefab's component, and callers instantiate it.
-            _stageMap = Resources.Load<GameObject>(stageMapResourcesPath).GetComponent<StageMap>();
+            _stageMap = Resources.Load<GameObject>(stageMapResourcesPath)?.GetComponent<StageMap>();
 
             if (_stageMap == null)
             {

@@ -80,6 +80,7 @@ public partial class StarManager : MonoBehaviour
 
     private static bool running = true;
     private static bool was_run = false;
+    private static Coroutine receive_process;
 
     private static OnReceiveDataDelegate onReceiveData;
 
@@ -121,7 +122,7 @@ public partial class StarManager : MonoBehaviour
     {
         name = "StarManager instance";
 
-        StartCoroutine(StarReceiveProcess());
+        receive_process = StartCoroutine(StarReceiveProcess());
     }
 
     private void OnApplicationQuit()
@@ -164,10 +165,12 @@ public partial class StarManager : MonoBehaviour
         running = false;
         while (was_run)
             yield return null;
+        // A process still waiting for READY never set was_run, so it is stopped here.
+        instance.StopCoroutine(receive_process);
         if (finish_stop != null)
             finish_stop();
         Star.Disconnect();
-        instance.StartCoroutine(StarReceiveProcess());
+        receive_process = instance.StartCoroutine(StarReceiveProcess());
     }
 
 

@@ -168,6 +168,20 @@ public class JobTests
     }
 
     [Fact]
+    public void AHitBeforeTheFirstFlingCreditsThatSeatAsKiller()
+    {
+        using (World world = new World())
+        {
+            world.ToMatch();
+            CharacterControlClient own = world.Own;
+            world.Peers[2].Send(new X_GameInput() { header = GGJ_ReqHeader.GAME_INPUT_REQ, position = (Vector2)own.transform.position + new Vector2(0, 1.2f), velocity = new Vector2(0, -3) });
+            world.Until(() => world.Shows("Hit: sprite hit"), "a hit before the first fling");
+            Assert.Equal(3, ((PlayerStatus)World.Get(own, "playerKiller")).player);
+            Assert.Equal(-1, ((PlayerStatus)World.Get(own, "playerAssist")).player);
+        }
+    }
+
+    [Fact]
     public void TheBlackHoleKillsShowsThePopupEverywhereAndAClickRespawnsAfterFiveSeconds()
     {
         using (World world = new World())
@@ -199,13 +213,19 @@ public class JobTests
             world.Click();
             Assert.True(own.isDead, "no respawn before 5 s");
             world.Until(() => Time.time > died + 5.1f, "5 s");
-            world.Click();
+            // The button stays held, so no release clears the credits of the life before.
+            Input.SetMouse(true, Vector3.zero);
+            world.Step(2);
             Assert.False(own.isDead);
             Assert.True(own.characterGroup.activeSelf);
             Transform[] starts = World.Find<StageMap>().StartPosition.ToArray();
             Assert.Contains(own.transform.position, Array.ConvertAll(starts, t => t.position));
             Assert.Contains("playing Spawn", Program.Screen());
             world.Until(() => world.Sees<X_GameSpawn>(world.Peers[1], GGJ_ReqHeader.GAME_SPAWN_REQ, e => e.senderSeatId == 0), "the others get the spawn");
+            own.transform.position = Vector3.zero;
+            world.Until(() => own.isDead, "dead again before a release");
+            world.Until(() => world.Sees<X_GameDeath>(world.Peers[1], GGJ_ReqHeader.GAME_DEATH_REQ, e => e.senderSeatId == 0 && e.killer == -1 && e.assister == -1), "no credit from the life before");
+            Input.SetMouse(false, Vector3.zero);
 
             world.Peers[1].Send(new X_GameSpawn() { header = GGJ_ReqHeader.GAME_SPAWN_REQ, position = new Vector2(5, 3) });
             world.Until(() => world.Seat(2).characterGroup.activeSelf, "another seat's spawn here");

@@ -32,11 +32,5 @@ namespace StarClient
         {
             return Encoding.UTF8.GetBytes(value);
         }
-
-        public static string UTF8_FromBytes(byte[] bytes)
-        {
-            int length = Array.IndexOf(bytes, (byte)0);
-            return Encoding.UTF8.GetString(bytes, 0, length < 0 ? bytes.Length : length);
-        }
     }
 }

@@ -68,11 +68,11 @@ namespace StarClient
 
         [DllImport(DLL_NAME)] static extern void STSC_EndGetData();
         [DllImport(DLL_NAME)] static extern bool STSC_HaveBigData();
-        [DllImport(DLL_NAME)] static extern byte[] STSC_GetBigDataBuffer();
+        [DllImport(DLL_NAME)] static extern IntPtr STSC_GetBigDataBuffer();
 
         [DllImport(DLL_NAME)] static extern int STSC_GetBigDataSize();
 
-        [DllImport(DLL_NAME)] static extern byte[] STSC_GetBigDataFileName();
+        [DllImport(DLL_NAME)] static extern IntPtr STSC_GetBigDataFileName();
 
         [DllImport(DLL_NAME)] static extern void STSC_GetBigDataDone();
         [DllImport(DLL_NAME)] static extern bool STSC_HaveBigDataSending();
@@ -238,15 +238,27 @@ namespace StarClient
 
         public static bool HaveBigData { get { return STSC_HaveBigData(); } }
 
-        public static byte[] GetBigDataBuffer { get { return STSC_GetBigDataBuffer(); } }
+        /// <summary>
+        /// An array cannot be marshalled as a return value, so the library's buffer is copied out,
+        /// GetBigDataSize bytes long.
+        /// </summary>
+        public static byte[] GetBigDataBuffer
+        {
+            get
+            {
+                byte[] buffer = new byte[STSC_GetBigDataSize()];
+                Marshal.Copy(STSC_GetBigDataBuffer(), buffer, 0, buffer.Length);
+                return buffer;
+            }
+        }
 
         public static int GetBigDataSize { get { return STSC_GetBigDataSize(); } }
 
         /// <summary>
-        /// The returned bytes are decoded as UTF-8, matching the encoding SendFileBuffer uses for
-        /// outgoing names.
+        /// The returned zero-terminated bytes are decoded as UTF-8, matching the encoding
+        /// SendFileBuffer uses for outgoing names.
         /// </summary>
-        public static string GetBigDataFileName { get { return Memory.UTF8_FromBytes(STSC_GetBigDataFileName()); } }
+        public static string GetBigDataFileName { get { return Marshal.PtrToStringUTF8(STSC_GetBigDataFileName()); } }
 
         public static void GetBigDataDone()
         {

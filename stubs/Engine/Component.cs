@@ -42,6 +42,8 @@ namespace UnityEngine
             if (routine != null)
                 routine.done = true;
         }
+
+        public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
     }
 
     public sealed class Coroutine
