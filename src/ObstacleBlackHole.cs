@@ -6,7 +6,6 @@ public class ObstacleBlackHole : JalnovexBehaviour
     private const float speed = 30f;
 
     [SerializeField] private Transform sprite;
-    private CharacterControlClient player;
 
     private void Update()
     {
@@ -20,7 +19,7 @@ public class ObstacleBlackHole : JalnovexBehaviour
         {
             // Only a local CharacterControlClient that touches it is killed here. Other tagged
             // colliders only get the flash.
-            player = other.GetComponent<CharacterControlClient>();
+            CharacterControlClient player = other.GetComponent<CharacterControlClient>();
             if (player != null)
             {
                 player.Dead();
