@@ -25,10 +25,10 @@ public class GameUIIntro : JalnovexBehaviour
 		// then still gets through and replaces the callback.
 		if(isShowing) return;
 		uiCallback = callback;
-		TweenTriggger();
+		TweenTrigger();
 	}
 	
-	private void TweenTriggger()
+	private void TweenTrigger()
 	{
 		// Timeline: both hidden at 0; logo fades in 0.5 to 0.7 s and out 1.0 to 1.2 s; text fades
 		// in 1.5 to 1.7 s and out 2.0 to 2.2 s; done at 2.5 s.

@@ -69,24 +69,24 @@ public class GameUIStart : JalnovexBehaviour
 
     void TweenHide()
     {
-        tweenShow = DOTween.Sequence();
+        tweenHide = DOTween.Sequence();
         // The rest pose is snapped first. Between 0.5 and 0.8 s the logo moves up to 640 and the
         // button down to -480, and the root is switched off at 1 s. The logo scale is left at 1
         // here, and TweenShow restores it to 2.
-        tweenShow.InsertCallback(0.0f, () => {
+        tweenHide.InsertCallback(0.0f, () => {
             UserInterfaceManager.StartAnimate();
             tweenLogo.transform.localPosition = new Vector3(0, 96, 0);
             tweenLogo.transform.localScale = new Vector3(1, 1, 1);
             tweenButton.transform.localPosition = new Vector3(0, -192, 0);
         });
-        tweenShow.Insert(0.5f, tweenLogo.DOLocalMove(new Vector3(0, 640, 0), 0.3f).SetEase(Ease.InExpo));
-        tweenShow.Insert(0.5f, tweenButton.DOLocalMove(new Vector3(0, -480, 0), 0.3f).SetEase(Ease.InExpo));
-        tweenShow.InsertCallback(1, () => {
+        tweenHide.Insert(0.5f, tweenLogo.DOLocalMove(new Vector3(0, 640, 0), 0.3f).SetEase(Ease.InExpo));
+        tweenHide.Insert(0.5f, tweenButton.DOLocalMove(new Vector3(0, -480, 0), 0.3f).SetEase(Ease.InExpo));
+        tweenHide.InsertCallback(1, () => {
             tweenRoot.SetActive(false);
             UserInterfaceManager.StopAnimate();
             if (uiCallback != null)
                 uiCallback();
         });
-        tweenShow.PlayForward();
+        tweenHide.PlayForward();
     }
 }

@@ -206,17 +206,17 @@ public class GameplayManager : TalteBex.JalnovexBehaviour
     {
         // These subscriptions are paired with the removals in OnDisable. Keep both lists matched,
         // or handlers will stay attached or be added twice.
-        Singleton<CoreNetwork>.Instance.onGameInput += ServerPlayerListenterInput;
-        Singleton<CoreNetwork>.Instance.onGameDeath += ServerPlayerListenterDeath;
-        Singleton<CoreNetwork>.Instance.onGameSpawn += ServerPlayerListenterSpawn;
+        Singleton<CoreNetwork>.Instance.onGameInput += ServerPlayerListenerInput;
+        Singleton<CoreNetwork>.Instance.onGameDeath += ServerPlayerListenerDeath;
+        Singleton<CoreNetwork>.Instance.onGameSpawn += ServerPlayerListenerSpawn;
         Singleton<CoreNetwork>.Instance.gameTimeCB += GameTime;
     }
 
     public void OnDisable()
     {
-        Singleton<CoreNetwork>.Instance.onGameInput -= ServerPlayerListenterInput;
-        Singleton<CoreNetwork>.Instance.onGameDeath -= ServerPlayerListenterDeath;
-        Singleton<CoreNetwork>.Instance.onGameSpawn -= ServerPlayerListenterSpawn;
+        Singleton<CoreNetwork>.Instance.onGameInput -= ServerPlayerListenerInput;
+        Singleton<CoreNetwork>.Instance.onGameDeath -= ServerPlayerListenerDeath;
+        Singleton<CoreNetwork>.Instance.onGameSpawn -= ServerPlayerListenerSpawn;
         Singleton<CoreNetwork>.Instance.gameTimeCB -= GameTime;
     }
 
@@ -233,9 +233,9 @@ public class GameplayManager : TalteBex.JalnovexBehaviour
         }
     }
 
-    public void ServerPlayerListenterInput(X_GameInput server)
+    public void ServerPlayerListenerInput(X_GameInput server)
     {
-        Debug.Log("ServerPlayerListenterInput|" + server.senderSeatId + "|" + server.position.x + "|" + server.position.y);
+        Debug.Log("ServerPlayerListenerInput|" + server.senderSeatId + "|" + server.position.x + "|" + server.position.y);
         // Seat IDs match playerStatus.player. Find returns null when no character has that seat.
         CharacterControl player = characterList.Find(x => x.playerStatus.player == (int)server.senderSeatId);
         player.transform.position = new Vector3(server.position.x, server.position.y);
@@ -245,9 +245,9 @@ public class GameplayManager : TalteBex.JalnovexBehaviour
     private PlayerStatus _tempServerkiller;
     private PlayerStatus _tempServerkarma;
     private PlayerStatus _tempServerassist;
-    public void ServerPlayerListenterDeath(X_GameDeath server)
+    public void ServerPlayerListenerDeath(X_GameDeath server)
     {
-        Debug.Log("ServerPlayerListenterDeath|" + server.killer + "|" + server.senderSeatId + "|" + server.assister);
+        Debug.Log("ServerPlayerListenerDeath|" + server.killer + "|" + server.senderSeatId + "|" + server.assister);
         // A negative killer or assister means none, which maps to PlayerStatus.None for the
         // pop-up.
         _tempServerkiller = server.killer < 0 ? PlayerStatus.None : Singleton<PlayerData>.Instance.GetStatus((int)server.killer);
@@ -263,9 +263,9 @@ public class GameplayManager : TalteBex.JalnovexBehaviour
         Singleton<ParticleEffect>.Instance.ShowFlash(new Vector2(player.transform.position.x, player.transform.position.y));
     }
 
-    public void ServerPlayerListenterSpawn(X_GameSpawn server)
+    public void ServerPlayerListenerSpawn(X_GameSpawn server)
     {
-        Debug.Log("ServerPlayerListenterSpawn" + server.position.x + "|" + server.position.y);
+        Debug.Log("ServerPlayerListenerSpawn" + server.position.x + "|" + server.position.y);
         CharacterControl player = characterList.Find(x => x.playerStatus.player == server.senderSeatId);
         player.SetShow(true);
         player.transform.position = new Vector3(server.position.x, server.position.y);

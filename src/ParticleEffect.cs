@@ -16,17 +16,17 @@ public class ParticleEffect : JalnovexBehaviour
 
     public void ShowHit(Vector2 worldpos)
     {
-        GameObject pItemAcquire = GameObject.Instantiate(prefabHit);
+        GameObject effect = GameObject.Instantiate(prefabHit);
 
         // z is fixed at -1, in front of objects on the z = 0 plane. The instance is not destroyed
         // here, so its lifetime is up to the prefab.
-        pItemAcquire.transform.position = new Vector3(worldpos.x, worldpos.y, -1f);
+        effect.transform.position = new Vector3(worldpos.x, worldpos.y, -1f);
     }
 
     public void ShowFlash(Vector2 worldpos)
     {
-        GameObject pItemAcquire = GameObject.Instantiate(prefabFlash);
+        GameObject effect = GameObject.Instantiate(prefabFlash);
 
-        pItemAcquire.transform.position = new Vector3(worldpos.x, worldpos.y, -1f);
+        effect.transform.position = new Vector3(worldpos.x, worldpos.y, -1f);
     }
 }

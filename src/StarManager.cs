@@ -138,7 +138,7 @@ public partial class StarManager : MonoBehaviour
         Star.InitHeap();
         Star.Init(type);
 
-        Star.SetClientVersion(version.major, version.miner, version.revision);
+        Star.SetClientVersion(version.major, version.minor, version.revision);
         DTDebug.Log("Inited Star!");
     }
 

@@ -18,7 +18,7 @@ namespace StarClient
 
         [DllImport(DLL_NAME)] static extern void STSC_Init(ushort connectType);
 
-        [DllImport(DLL_NAME)] static extern void STSC_SetClientVersion(int major, int miner, int revision);
+        [DllImport(DLL_NAME)] static extern void STSC_SetClientVersion(int major, int minor, int revision);
 
         [DllImport(DLL_NAME)] static extern void STSC_Release();
 
@@ -122,9 +122,9 @@ namespace StarClient
             STSC_Init((ushort)connectType);
         }
 
-        public static void SetClientVersion(int major, int miner, int revision)
+        public static void SetClientVersion(int major, int minor, int revision)
         {
-            STSC_SetClientVersion(major, miner, revision);
+            STSC_SetClientVersion(major, minor, revision);
         }
 
         public static void Release()

@@ -7,13 +7,13 @@ namespace StarClient.StarType
     public struct StarClientVersion
     {
         public int major;
-        public int miner;
+        public int minor;
         public int revision;
 
-        public StarClientVersion(int major, int miner, int revision)
+        public StarClientVersion(int major, int minor, int revision)
         {
             this.major = major;
-            this.miner = miner;
+            this.minor = minor;
             this.revision = revision;
         }
     }
