@@ -122,10 +122,9 @@ public partial class CoreNetwork : MonoBehaviour
 	{
 		roomId = res.room.roomId;
 		Debug.Log("RoomID: " + roomId);
-		// Fixed four seats, matching GGJConst.ROOM_MAX_PLAYER; fields are written straight into
-		// the fresh array's elements.
-		_savedPlayers = new PlayerStatus[4];
-		for(int a = 0; a < 4; a++)
+		// One entry per seat; fields are written straight into the fresh array's elements.
+		_savedPlayers = new PlayerStatus[GGJConst.ROOM_MAX_PLAYER];
+		for(int a = 0; a < GGJConst.ROOM_MAX_PLAYER; a++)
 		{
 			// seatId is set only if this player's id is among the four; otherwise it stays -1 and
 			// the lobby tick exits at once.
@@ -157,8 +156,8 @@ public partial class CoreNetwork : MonoBehaviour
 		{
 			Debug.Log("update counter: " + res.updateCounter);
 			Debug.Log("room Id: " + res.room.roomId);
-			_savedPlayers = new PlayerStatus[4];
-			for(int a = 0; a < 4; a++)
+			_savedPlayers = new PlayerStatus[GGJConst.ROOM_MAX_PLAYER];
+			for(int a = 0; a < GGJConst.ROOM_MAX_PLAYER; a++)
 			{
 				_savedPlayers[a].isClient = res.room.GetPlayer(a).playerId == playerId ? true : false;
 				_savedPlayers[a].characterID = a;
@@ -175,7 +174,7 @@ public partial class CoreNetwork : MonoBehaviour
 	{
 		// Each response appends four more entries, seat 0 to 3, to gameScore rather than replacing
 		// earlier ones.
-		for(int a = 0; a < 4; a++)
+		for(int a = 0; a < GGJConst.ROOM_MAX_PLAYER; a++)
 		{
 			Singleton<PlayerData>.Instance.gameScore.Add(new GameplayScore(){
 				player = a,
@@ -304,9 +303,6 @@ public partial class CoreNetwork : MonoBehaviour
 
 public class GGJConst
 {
-	/// <summary>
-	/// Loops over seats use the literal 4, so they must match this value.
-	/// </summary>
 	public const int 	ROOM_MAX_PLAYER 	= 4;
 	public const int 	ROOM_MAX_DATA 		= 20;
 }

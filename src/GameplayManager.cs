@@ -224,7 +224,7 @@ public class GameplayManager : TalteBex.JalnovexBehaviour
     {
         // The server sends elapsed seconds and the match lasts 95 s. At time 90 the display shows
         // 5. The game ends at time 96 (-1), so 0 is still shown for a tick.
-        countdownTime = 95 - res.time;
+        countdownTime = DataList.Gameplay_MaxTime - res.time;
         uiManager.uiInGame.UpdateTimer(countdownTime);
 
         if (countdownTime < 0)

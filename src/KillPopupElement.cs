@@ -79,10 +79,10 @@ public class KillPopupElement : JalnovexBehaviour
         // A character value outside 0–3 leaves the sprite's previous name in place.
         switch (character)
         {
-            case 0: sprite.spriteName = "Warrior"; break;
-            case 1: sprite.spriteName = "Archer"; break;
-            case 2: sprite.spriteName = "Magician"; break;
-            case 3: sprite.spriteName = "Rogue"; break;
+            case 0: sprite.spriteName = DataList.CharacterWarrior; break;
+            case 1: sprite.spriteName = DataList.CharacterArcher; break;
+            case 2: sprite.spriteName = DataList.CharacterMagician; break;
+            case 3: sprite.spriteName = DataList.CharacterRogue; break;
         }
     }
 

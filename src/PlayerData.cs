@@ -95,7 +95,7 @@ public class PlayerData : JalnovexBehaviour
 	/// </summary>
 	public bool IsLobbyReady()
 	{
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < GGJConst.ROOM_MAX_PLAYER; i++)
 		{
 			if(!playerStatus[i].isReady)
 			{
@@ -107,7 +107,7 @@ public class PlayerData : JalnovexBehaviour
 
 	public bool IsLobbyStart()
 	{
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < GGJConst.ROOM_MAX_PLAYER; i++)
 		{
 			if (!playerStatus[i].isStart)
 			{

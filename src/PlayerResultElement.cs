@@ -75,20 +75,20 @@ public class PlayerResultElement : TalteBex.JalnovexBehaviour
         switch (status.characterID)
         {
             case 0:
-                labelCharacterName.text = "Warrior";
-                spriteCharacter.spriteName = "Warrior";
+                labelCharacterName.text = DataList.CharacterWarrior;
+                spriteCharacter.spriteName = DataList.CharacterWarrior;
                 break;
             case 1:
-                labelCharacterName.text = "Archer";
-                spriteCharacter.spriteName = "Archer";
+                labelCharacterName.text = DataList.CharacterArcher;
+                spriteCharacter.spriteName = DataList.CharacterArcher;
                 break;
             case 2:
-                labelCharacterName.text = "Magician";
-                spriteCharacter.spriteName = "Magician";
+                labelCharacterName.text = DataList.CharacterMagician;
+                spriteCharacter.spriteName = DataList.CharacterMagician;
                 break;
             case 3:
-                labelCharacterName.text = "Rogue";
-                spriteCharacter.spriteName = "Rogue";
+                labelCharacterName.text = DataList.CharacterRogue;
+                spriteCharacter.spriteName = DataList.CharacterRogue;
                 break;
             default:
                 labelCharacterName.text = string.Empty;

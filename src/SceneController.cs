@@ -13,8 +13,8 @@ public class SceneController : TalteBex.JalnovexBehaviour
 
 	private void OnLevelWasLoaded(int level)
 	{
-		// Build index 0 is the intro, 1 the start menu with BGM 0, and 2 gameplay with BGM 1.
-		// Other indices do nothing.
+		// Build index 0 is the intro, 1 the start menu with the title music, and 2 gameplay with
+		// the battle music. Other indices do nothing.
 		switch (level)
 		{
 			case 0:
@@ -22,11 +22,11 @@ public class SceneController : TalteBex.JalnovexBehaviour
 				break;
 			case 1:
 				Singleton<UserInterfaceManager>.Instance.ShowStartMenu();
-				Singleton<SoundManager>.Instance.PlayBGM(0);
+				Singleton<SoundManager>.Instance.PlayBGM(DataList.SoundBGM_Title);
 				break;
 			case 2:
 				Singleton<UserInterfaceManager>.Instance.ShowPhaseStart();
-				Singleton<SoundManager>.Instance.PlayBGM(1);
+				Singleton<SoundManager>.Instance.PlayBGM(DataList.SoundBGM_Battle);
 				break;
 			default:
 				break;

@@ -190,7 +190,7 @@ public partial class StarManager : MonoBehaviour
 
         float interval = 3f;
         // Starting 3 seconds back makes the first ResetStatus fire at once.
-        float next = Time.realtimeSinceStartup - 3f;
+        float next = Time.realtimeSinceStartup - interval;
 
         print("WAITTING FOR STATUS 'READY'");
         int count = 0;

@@ -138,7 +138,7 @@ namespace Game.UI
 			// Every score response adds four entries, so this match's scores are the last four.
 			List<GameplayScore> scores = Singleton<PlayerData>.Instance.gameScore;
 			uiInGame.Hide();
-			uiResult.UpdatePlayerStatus(Singleton<PlayerData>.Instance.playerStatus.ToArray(), scores.GetRange(scores.Count - 4, 4).ToArray());
+			uiResult.UpdatePlayerStatus(Singleton<PlayerData>.Instance.playerStatus.ToArray(), scores.GetRange(scores.Count - GGJConst.ROOM_MAX_PLAYER, GGJConst.ROOM_MAX_PLAYER).ToArray());
 			uiResult.Show();
 		}
 
