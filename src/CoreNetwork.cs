@@ -132,11 +132,11 @@ public partial class CoreNetwork : MonoBehaviour
 			{
 				seatId = res.room.GetPlayer(a).seatId;
 			}
-			_savedPlayers[a].isClient = res.room.GetPlayer(a).playerId == playerId ? true : false;
+			_savedPlayers[a].isClient = res.room.GetPlayer(a).playerId == playerId;
 			_savedPlayers[a].characterID = a;
 			_savedPlayers[a].player = res.room.GetPlayer(a).seatId;
-			_savedPlayers[a].isReady = res.room.GetPlayer(a).ready == 1 ? true : false;
-			_savedPlayers[a].isStart = res.room.GetPlayer(a).start == 1 ? true : false;
+			_savedPlayers[a].isReady = res.room.GetPlayer(a).ready == 1;
+			_savedPlayers[a].isStart = res.room.GetPlayer(a).start == 1;
 			Debug.Log(_savedPlayers[a].ToString());
 		}
 		// A coroutine runs up to its first yield inside StartCoroutine, so the first room request
@@ -159,11 +159,11 @@ public partial class CoreNetwork : MonoBehaviour
 			_savedPlayers = new PlayerStatus[GGJConst.ROOM_MAX_PLAYER];
 			for(int a = 0; a < GGJConst.ROOM_MAX_PLAYER; a++)
 			{
-				_savedPlayers[a].isClient = res.room.GetPlayer(a).playerId == playerId ? true : false;
+				_savedPlayers[a].isClient = res.room.GetPlayer(a).playerId == playerId;
 				_savedPlayers[a].characterID = a;
 				_savedPlayers[a].player = res.room.GetPlayer(a).seatId;
-				_savedPlayers[a].isReady = res.room.GetPlayer(a).ready == 1 ? true : false;
-				_savedPlayers[a].isStart = res.room.GetPlayer(a).start == 1 ? true : false;
+				_savedPlayers[a].isReady = res.room.GetPlayer(a).ready == 1;
+				_savedPlayers[a].isStart = res.room.GetPlayer(a).start == 1;
 			}
 			Singleton<PlayerData>.Instance.UpdatePlayerStatus(_savedPlayers);
 			updateCounter = res.updateCounter;

@@ -12,8 +12,6 @@ public class GameUIInGame : JalnovexBehaviour
 	[SerializeField]
 	private UILabel labelTimer;
 	
-	TimeSpan timer;
-	
 	#region Animation
 	[Header("Animation")]
 	[SerializeField] private GameObject			uiRoot;
@@ -43,7 +41,7 @@ public class GameUIInGame : JalnovexBehaviour
 	{
 		// Negatives show as 00:00; only the minute and second parts are shown, e.g. 95 gives 01:35
 		// and 3700 gives 01:40.
-		timer = TimeSpan.FromSeconds(sec < 0 ? 0 : sec);
+		TimeSpan timer = TimeSpan.FromSeconds(sec < 0 ? 0 : sec);
 		labelTimer.text = string.Format("{0:D2}:{1:D2}", timer.Minutes, timer.Seconds);
 	}
 	

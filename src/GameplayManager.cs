@@ -190,7 +190,7 @@ public class GameplayManager : TalteBex.JalnovexBehaviour
     {
         // The sbyte cast keeps -1 from PlayerStatus.None. Remote handlers read negative values as
         // no killer or no assist.
-        Debug.Log("OnPlayerDied" + (sbyte)killer.player + "|" + (sbyte)assist.player);
+        Debug.Log("OnPlayerDied" + killer.player + "|" + assist.player);
         spawnCurrentTime = 5f;
         uiManager.uiKillPopup.Trigger(killer, playerClient.playerStatus, assist);
         Singleton<CoreNetwork>.Instance.GGJ_GameDeathRequest((sbyte)killer.player, (sbyte)assist.player);
@@ -237,24 +237,21 @@ public class GameplayManager : TalteBex.JalnovexBehaviour
     {
         Debug.Log("ServerPlayerListenerInput|" + server.senderSeatId + "|" + server.position.x + "|" + server.position.y);
         // Seat IDs match playerStatus.player. Find returns null when no character has that seat.
-        CharacterControl player = characterList.Find(x => x.playerStatus.player == (int)server.senderSeatId);
+        CharacterControl player = characterList.Find(x => x.playerStatus.player == server.senderSeatId);
         player.transform.position = new Vector3(server.position.x, server.position.y);
         player.SetVelocity(server.velocity);
     }
 
-    private PlayerStatus _tempServerkiller;
-    private PlayerStatus _tempServerkarma;
-    private PlayerStatus _tempServerassist;
     public void ServerPlayerListenerDeath(X_GameDeath server)
     {
         Debug.Log("ServerPlayerListenerDeath|" + server.killer + "|" + server.senderSeatId + "|" + server.assister);
         // A negative killer or assister means none, which maps to PlayerStatus.None for the
         // pop-up.
-        _tempServerkiller = server.killer < 0 ? PlayerStatus.None : Singleton<PlayerData>.Instance.GetStatus((int)server.killer);
-        _tempServerkarma = Singleton<PlayerData>.Instance.GetStatus((int)server.senderSeatId);
-        _tempServerassist = server.assister < 0 ? PlayerStatus.None : Singleton<PlayerData>.Instance.GetStatus((int)server.assister);
+        PlayerStatus killer = server.killer < 0 ? PlayerStatus.None : Singleton<PlayerData>.Instance.GetStatus(server.killer);
+        PlayerStatus karma = Singleton<PlayerData>.Instance.GetStatus(server.senderSeatId);
+        PlayerStatus assist = server.assister < 0 ? PlayerStatus.None : Singleton<PlayerData>.Instance.GetStatus(server.assister);
 
-        uiManager.uiKillPopup.Trigger(_tempServerkiller, _tempServerkarma, _tempServerassist);
+        uiManager.uiKillPopup.Trigger(killer, karma, assist);
         CharacterControl player = characterList.Find(x => x.playerStatus.player == server.senderSeatId);
         // The character is hidden and stopped rather than destroyed. A spawn message shows it
         // again at the sent position.

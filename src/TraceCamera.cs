@@ -7,7 +7,6 @@ public class TraceCamera : JalnovexBehaviour
     public float lerpScale = 0.1f;
     public Transform target;
     public Vector3 offset;
-    private Vector3 lerp;
     private float shake;
     private float shakeAmount = 0.5f;
 
@@ -30,8 +29,7 @@ public class TraceCamera : JalnovexBehaviour
         }
         // Each frame the camera covers lerpScale of the remaining distance, so 0.1 closes about
         // 10% per frame, depending on frame rate.
-        lerp = Vector3.Lerp(transform.position, target.position + offset, lerpScale);
-        transform.position = lerp;
+        transform.position = Vector3.Lerp(transform.position, target.position + offset, lerpScale);
     }
 
     public void SetShake(float sec, float amount)
