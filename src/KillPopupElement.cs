@@ -106,9 +106,6 @@ public class KillPopupElement : JalnovexBehaviour
         group.localPosition = new Vector3(0, 0, 0);
         show = DOTween.Sequence();
         show.InsertCallback(0, () => {
-			isShowing = true;
-        });
-        show.InsertCallback(0, () => {
             uiRoot.SetActive(true);
         });
         // The group slides 160 left in 0.2 s, holds until 2.2 s, and returns by 2.4 s.
